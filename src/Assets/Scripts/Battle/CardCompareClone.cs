@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class CardCompareClone : MonoBehaviour
+{
+    public CardBattleSlot CompareSlot;
+    [HideInInspector] public GameObject CompareCard;
+    public int collidestatus = 0; // To define the collide exit is for not reaching the slot or find another slot
+    [HideInInspector] public bool battle = false; // To define when the battle starts and the decks must be in their battle spot
+    public void ResetCard()
+    {
+        if (!battle && CompareSlot)
+        {
+            Debug.Log("Hi");
+            CompareSlot.CompareCard = null;
+            CompareCard.SetActive(true);
+            Destroy(gameObject);
+        }
+    }
+}

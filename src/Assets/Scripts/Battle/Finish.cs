@@ -1,0 +1,7 @@
+using TMPro;
+using UnityEngine;
+
+public class Finish : MonoBehaviour
+{
+    public TextMeshProUGUI PlayerWinText;
+}

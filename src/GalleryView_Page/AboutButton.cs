@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AboutButton : MonoBehaviour
+{
+    // Disable about window
+    public void ExitAbout()
+    {
+        gameObject.SetActive(false);
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+
+public class ShowDeckManager : MonoBehaviour
+{
+    public TextMeshProUGUI _DeckName;
+    public TextMeshProUGUI _CardsCountText;
+}
