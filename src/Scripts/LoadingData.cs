@@ -24,6 +24,7 @@ public class LoadingData : MonoBehaviour
     private int ShowLimit = 8;
     
     public GameObject GaleryCanvas;
+    public string CardsApiUrl = "https://api.pokemontcg.io/v2/cards";
     private float Percentage;
     private void Start()
     {
@@ -34,7 +35,7 @@ public class LoadingData : MonoBehaviour
     //=================================> Functions
     IEnumerator GetCardData()
     {
-        UnityWebRequest request = UnityWebRequest.Get("https://api.pokemontcg.io/v2/cards"); 
+        UnityWebRequest request = UnityWebRequest.Get(CardsApiUrl); 
         yield return request.SendWebRequest();
         if (request.isNetworkError || request.isHttpError)
         { 
