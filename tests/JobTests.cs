@@ -85,6 +85,18 @@ public class JobTests
     }
 
     [Fact]
+    public void MyDecks_OpensADeckHoldingACardTwice()
+    {
+        using var game = new Session();
+        game.Run("click DeckBuilder", SaveDeck("Fire", 9, 9, 10));
+        string output = game.Run("click DeckBuilder", "click Decks", "click DecksGrid#1", "show ShowDeckWin");
+
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("\"Cards Count:3\"", output);
+        Assert.Equal(2, Count(output, "Card(Clone)  texture 245x342"));
+    }
+
+    [Fact]
     public void DeckCompare_ColoursTheSlottedDecksStatsThenTakesOneBackAndLeaves()
     {
         using var game = new Session();

@@ -180,7 +180,7 @@ public class GalleryView : MonoBehaviour {
                     foreach (DeckCardData dcd in di.Cards) {
                         DeckCount += dcd._cardCount;
                     }
-                    fullShowDecsPages = DeckCount / ShowMax;
+                    fullShowDecsPages = SelectedDeck.Cards.Count / ShowMax;
                     ShowDeckWin.GetComponent<ShowDeckManager>()._CardsCountText.text = "Cards Count:" + DeckCount.ToString();
                     SortDeckBefore();
                     InitializeMyDeckGallery();
@@ -190,7 +190,7 @@ public class GalleryView : MonoBehaviour {
         }
     }
     public void InitializeMyDeckGallery() {
-        if ((CurrentShowDeckPage - 1) * ShowMax + 8 <= DeckCount) {
+        if ((CurrentShowDeckPage - 1) * ShowMax + 8 <= SelectedDeck.Cards.Count) {
             for (int i = (CurrentShowDeckPage - 1) * ShowMax; i < (CurrentShowDeckPage - 1) * ShowMax + 8; i++) {
                 GameObject SpawnedCard = Instantiate(Card, GridObject.transform.position, Quaternion.identity);
                 byte[] bytes = File.ReadAllBytes(SelectedDeck.Cards[i]._TexDir);
@@ -211,7 +211,7 @@ public class GalleryView : MonoBehaviour {
             }
             return;
         }
-        for (int i = (CurrentShowDeckPage - 1) * ShowMax; i < DeckCount; i++) {
+        for (int i = (CurrentShowDeckPage - 1) * ShowMax; i < SelectedDeck.Cards.Count; i++) {
             GameObject SpawnedCard = Instantiate(Card, GridObject.transform.position, Quaternion.identity);
                 byte[] bytes = File.ReadAllBytes(SelectedDeck.Cards[i]._TexDir);
                 var texture = new Texture2D(2, 2);
