@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 
 // The stand-in's scene is static: one test at a time.
@@ -46,8 +45,6 @@ public sealed class Session : IDisposable
     public void Dispose() => Directory.Delete(Data, true);
 
     public static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
-
-    public static string Text(string path) => Get<TextMeshProUGUI>(path).text;
 
     // The gallery sorted by rarity: Kadabra, Machoke, Venusaur-EX, Charizard, Blastoise, Gengar, Ditto, Snorlax on the
     // first page; Charmander, Squirtle, Pikachu, Bulbasaur on the second.
