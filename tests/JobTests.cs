@@ -75,13 +75,15 @@ public class JobTests
 
         Assert.Equal(7, Count(game.Run("click DeckBuilder", "click Decks", "show DecksGrid"), "Deck(Clone)"));
         string output = game.Run("click DeckBuilder", "click Decks", "click MyDeck/Next", "show DecksGrid", "click DecksGrid#1", "show ShowDeckWin",
-            "click ShowDeckWin/Next", "show ShowDeckWin/Grid", "click ShowDeckWin/Back", "pick Sort 1", "inspect ShowDeckWin/Grid#1");
+            "click ShowDeckWin/Next", "show ShowDeckWin/Grid", "click ShowDeckWin/Back", "pick Sort 1", "inspect ShowDeckWin/Grid#1",
+            "click ShowDeckWin/Next", "click Decks", "click MyDeck/Back", "click DecksGrid#1", "inspect ShowDeckWin/Grid#1");
 
         Assert.Contains("DecksGrid\n  Deck(Clone)  \"All\"", output);
         Assert.Contains("DeckName  \"All\"", output);
         Assert.Contains("\"Cards Count:9\"", output);
         Assert.Equal(9, Count(output, "Card(Clone)  texture"));
         Assert.Contains("_cardName: Charmander", output);
+        Assert.Equal("Kadabra", Regex.Matches(output, "_cardName: (.*)")[^1].Groups[1].Value);
     }
 
     [Fact]

@@ -183,6 +183,7 @@ public class GalleryView : MonoBehaviour {
                     fullShowDecsPages = SelectedDeck.Cards.Count / ShowMax;
                     ShowDeckWin.GetComponent<ShowDeckManager>()._CardsCountText.text = "Cards Count:" + DeckCount.ToString();
                     SortDeckBefore();
+                    CurrentShowDeckPage = 1;
                     InitializeMyDeckGallery();
                     break;
                 }
