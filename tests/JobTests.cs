@@ -22,7 +22,7 @@ public class JobTests
         Assert.Equal(("Snorlax", 120f, "100%", 245), (loading.CName.text, loading.HP.value, loading.LoadingPercentage.text, loading.Cimage.texture.width));
         Assert.Null(GameObject.Find("LoadingScreen"));
         Assert.Equal(12, Directory.GetFiles(Path.Combine(game.Data, "CardsData")).Length);
-        Assert.True(File.Exists(Path.Combine(game.Data, "PokeTextures", "Charizard.png")));
+        Assert.True(File.Exists(Path.Combine(game.Data, "PokeTextures", "base1-4.png")));
         Assert.Equal(12, Get<GallerySystem>("GameCanvas").AllCards.Count);
         Assert.Equal(8, Count(output, "Card(Clone)  texture 245x342"));
     }
@@ -43,10 +43,10 @@ public class JobTests
     public void Gallery_PagesSortsAndShowsAPressedCard()
     {
         using var game = new Session();
-        string output = game.Run("click DeckBuilder", "inspect Grid#1", "click GameCanvas/Gallery/Next", "show Grid", "inspect Grid#1",
+        string output = game.Run("click DeckBuilder", "inspect Grid#1", "inspect Grid#3", "click GameCanvas/Gallery/Next", "show Grid", "inspect Grid#1",
             "click GameCanvas/Gallery/Back", "inspect Grid#1", "pick Sort 1", "inspect Grid#1", "pick Sort 2", "inspect Grid#1", "click Grid#8", "show CardSelectWin");
 
-        Assert.Equal(new[] { "Kadabra", "Charmander", "Kadabra", "Squirtle", "Squirtle" }, Regex.Matches(output, "_cardName: (.*)").Select(m => m.Groups[1].Value));
+        Assert.Equal(new[] { "Kadabra", "Gengar", "Charmander", "Kadabra", "Squirtle", "Squirtle" }, Regex.Matches(output, "_cardName: (.*)").Select(m => m.Groups[1].Value));
         Assert.Equal(4, Count(output, "Card(Clone)  texture"));
         foreach (string shown in new[] { "Name  \"Charmander\"", "\"Hp:50\"", "\"Rarity:Common\"", "\"Type:Fire\"", "\"Damage:10\"" })
             Assert.Contains(shown, output);
@@ -102,7 +102,7 @@ public class JobTests
     public void DeckCompare_ColoursTheSlottedDecksStatsThenTakesOneBackAndLeaves()
     {
         using var game = new Session();
-        game.Run("click DeckBuilder", SaveDeck("Big", 4, 3), SaveDeck("Small", 9, 9, 10));
+        game.Run("click DeckBuilder", SaveDeck("Big", 5, 7), SaveDeck("Small", 9, 9, 10));
         string output = game.Run("click DeckCompare", Choose("DeckCompareCanvas", 1, 1), Choose("DeckCompareCanvas", 2, 2), "show DeckCompareCanvas",
             "click DeckSlot1/SpawnPoint/DraggedDeck(Clone)", "show Decks", "click DeckCompareCanvas/Home");
 
@@ -118,7 +118,7 @@ public class JobTests
     public void Battle_ResolvesDamageShowsTheWinnerRestartsAndGoesHome()
     {
         using var game = new Session();
-        game.Run("click DeckBuilder", SaveDeck("Red", 4), SaveDeck("Blue", 9, 9));
+        game.Run("click DeckBuilder", SaveDeck("Red", 5), SaveDeck("Blue", 9, 9));
         string output = game.Run("click Battle", Choose("BattleCanvas", 1, 1), Choose("BattleCanvas", 2, 2), "click BattleCanvas/VS",
             Play(1), Play(2), "show DeckSlot2/Health", "inspect P1Deck/Grid#1", "inspect BattleCanvas",
             Play(1), Play(2), "show DeckSlot2/Health", "show Finish", "click Restart", "show DeckSelector", "click BattleCanvas/Home", "show HomeCanvas/Battle");
@@ -130,6 +130,10 @@ public class JobTests
         Assert.Contains("WinText  \"Player 1 Wins.\"", output);
         Assert.Contains("Decks\n    CompareDeck(Clone)  \"Red\"", output);
         Assert.Contains("Battle  \"Battle\"", output);
+
+        string restarted = game.Run("click Battle", Choose("BattleCanvas", 1, 1), Choose("BattleCanvas", 2, 2), "click BattleCanvas/VS", Play(1), "click Restart",
+            Choose("BattleCanvas", 1, 1), Choose("BattleCanvas", 2, 2), "click BattleCanvas/VS", "show P1Chooser", Play(1), Play(2), "show DeckSlot2/Health");
+        Assert.Contains("P1Chooser\n  SpawnPoint\nHealth  \"50/100\"", restarted);
     }
 
     [Fact]

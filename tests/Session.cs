@@ -46,7 +46,7 @@ public sealed class Session : IDisposable
 
     public static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
 
-    // The gallery sorted by rarity: Kadabra, Machoke, Venusaur-EX, Charizard, Blastoise, Gengar, Ditto, Snorlax on the
+    // The gallery sorted by rarity: Kadabra, Machoke, Gengar, Ditto, Charizard, Blastoise, Venusaur-EX, Snorlax on the
     // first page; Charmander, Squirtle, Pikachu, Bulbasaur on the second.
     public static string[] Drag(int card) => card <= 8
         ? new[] { $"down GameCanvas/Gallery/Grid#{card}", "enter GameCanvas/DraggedCard(Clone) CardsField", "up" }

@@ -94,11 +94,11 @@ public class LoadingData : MonoBehaviour
                                     var resultImg = (DownloadHandlerTexture)imgRequest.downloadHandler;
 
                                     CName.text = PokeCards.name;
-                                    HP.value = float.Parse(PokeCards.hp);
+                                    HP.value = float.TryParse(PokeCards.hp, out float hp) ? hp : 0f;
 
                                     Cimage.texture = resultImg.texture;
 
-                                    PokeCards.TextDir = SavePicture(resultImg.texture, PokeCards.name);
+                                    PokeCards.TextDir = SavePicture(resultImg.texture, PokeCards.id);
                                     if ( (PokeCards.attacks.Count <= 0))
                                     {
                                         PokeCards.attacks.Add(new CardAttack("0"));

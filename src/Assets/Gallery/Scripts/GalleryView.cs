@@ -242,8 +242,8 @@ public class GalleryView : MonoBehaviour {
         }
     }
     int SortHP(CardInfo A, CardInfo B) {
-        int HP1 = int.Parse(A.hp);
-        int HP2 = int.Parse(B.hp);
+        int.TryParse(A.hp, out int HP1);
+        int.TryParse(B.hp, out int HP2);
         if (HP1 > HP2) {
             return 1;
         }
@@ -253,8 +253,8 @@ public class GalleryView : MonoBehaviour {
         else return 0;
     }
     int SortType(CardInfo A, CardInfo B) {
-        string S1 = A.types[0];
-        string S2 = B.types[0];
+        string S1 = A.types.Count > 0 ? A.types[0] : "";
+        string S2 = B.types.Count > 0 ? B.types[0] : "";
         int n1 = S2.Length;
         int n2 = S1.Length;
         int ccounter = -1;
@@ -274,13 +274,13 @@ public class GalleryView : MonoBehaviour {
                 return -1;
             }
         }
-        ccounter = 0;
+        ccounter = -1;
         foreach (char s2 in S2)
         {
             ccounter += 1;
             if (ccounter >= n2)
             {
-                return 1;
+                return -1;
             }
             if (S1[ccounter] > s2)
             {
@@ -315,13 +315,13 @@ public class GalleryView : MonoBehaviour {
                 return -1;
             }
         }
-        ccounter = 0;
+        ccounter = -1;
         foreach (char r2 in Rar2)
         {
             ccounter += 1;
             if (ccounter >= n2)
             {
-                return 1;
+                return -1;
             }
             if (Rar1[ccounter] > r2)
             {
@@ -336,8 +336,8 @@ public class GalleryView : MonoBehaviour {
     }
 
     int SortMyDeckHP(DeckCardData A, DeckCardData B) {
-        int HP1 = int.Parse(A._hp);
-        int HP2 = int.Parse(B._hp);
+        int.TryParse(A._hp, out int HP1);
+        int.TryParse(B._hp, out int HP2);
         if (HP1 > HP2) {
             return 1;
         }
@@ -347,8 +347,8 @@ public class GalleryView : MonoBehaviour {
         else return 0;
     }
     int SortMyDeckType(DeckCardData A, DeckCardData B) {
-        string S1 = A._types[0];
-        string S2 = B._types[0];
+        string S1 = A._types.Count > 0 ? A._types[0] : "";
+        string S2 = B._types.Count > 0 ? B._types[0] : "";
         int n1 = S2.Length;
         int n2 = S1.Length;
         int ccounter = -1;
@@ -364,11 +364,11 @@ public class GalleryView : MonoBehaviour {
                 return -1;
             }
         }
-        ccounter = 0;
+        ccounter = -1;
         foreach (char s2 in S2) {
             ccounter += 1;
             if (ccounter >= n2) {
-                return 1;
+                return -1;
             }
             if (S1[ccounter] > s2) {
                 return 1;
@@ -397,11 +397,11 @@ public class GalleryView : MonoBehaviour {
                 return -1;
             }
         }
-        ccounter = 0;
+        ccounter = -1;
         foreach (char r2 in Rar2) {
             ccounter += 1;
             if (ccounter >= n2) {
-                return 1;
+                return -1;
             }
             if (Rar1[ccounter] > r2) {
                 return 1;

@@ -45,6 +45,9 @@ public class BattleCanvasScript : MonoBehaviour
     public void RestartBattle()
     {
         BattleStartStatus = false;
+        playerTurn = 1;
+        P1CardChooser.ReadyButton.SetActive(false);
+        P2CardChooser.ReadyButton.SetActive(false);
         if (P1CardChooser.CompareCard)
         {
             Destroy(P1CardChooser.CompareCard);
@@ -115,9 +118,9 @@ public class BattleCanvasScript : MonoBehaviour
             int.TryParse(P1CardChooser.CompareCard.GetComponent<Card>()._damage, out p1Dmg);
             int.TryParse(P2CardChooser.CompareCard.GetComponent<Card>()._damage, out p2Dmg);
 
-            // فرض می‌کنیم _hp و _damage فقط اعداد هستند
-            int p1HP = int.Parse(P1CardChooser.CompareCard.GetComponent<Card>()._hp);
-            int p2HP = int.Parse(P2CardChooser.CompareCard.GetComponent<Card>()._hp);
+            // _hp و _damage اگر عدد نباشند صفر حساب می‌شوند
+            int.TryParse(P1CardChooser.CompareCard.GetComponent<Card>()._hp, out int p1HP);
+            int.TryParse(P2CardChooser.CompareCard.GetComponent<Card>()._hp, out int p2HP);
             int p1NewHP = p1HP - p2Dmg;
             int p2NewHP = p2HP - p1Dmg;
 

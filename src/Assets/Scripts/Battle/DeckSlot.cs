@@ -61,7 +61,8 @@ public class DeckSlot : MonoBehaviour
                     int individualDmg = 0;
                     int.TryParse(compareCards._damage, out individualDmg);
                     _cdamage += individualDmg;
-                    _chp += int.Parse(compareCards._hp);
+                    int.TryParse(compareCards._hp, out int individualHp);
+                    _chp += individualHp;
                     _cCount += compareCards._cardCount;
                 }
                 
