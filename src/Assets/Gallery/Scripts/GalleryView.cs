@@ -123,8 +123,8 @@ public class GalleryView : MonoBehaviour {
         }
     }
     public void InitializeGallery() {
-        if ((CurrentPage - 1) * ShowMax + 8 <= CardsCount) {
-            for (int i = (CurrentPage - 1) * ShowMax; i < (CurrentPage - 1) * ShowMax + 8; i++) {
+        if ((CurrentPage - 1) * ShowMax + ShowMax <= CardsCount) {
+            for (int i = (CurrentPage - 1) * ShowMax; i < (CurrentPage - 1) * ShowMax + ShowMax; i++) {
                 GameObject SpawnedCard = Instantiate(Card, GridObject.transform.position, Quaternion.identity);
                 byte[] bytes = File.ReadAllBytes(AllCardsView[i].TextDir);
                 var texture = new Texture2D(2, 2);
@@ -191,8 +191,8 @@ public class GalleryView : MonoBehaviour {
         }
     }
     public void InitializeMyDeckGallery() {
-        if ((CurrentShowDeckPage - 1) * ShowMax + 8 <= SelectedDeck.Cards.Count) {
-            for (int i = (CurrentShowDeckPage - 1) * ShowMax; i < (CurrentShowDeckPage - 1) * ShowMax + 8; i++) {
+        if ((CurrentShowDeckPage - 1) * ShowMax + ShowMax <= SelectedDeck.Cards.Count) {
+            for (int i = (CurrentShowDeckPage - 1) * ShowMax; i < (CurrentShowDeckPage - 1) * ShowMax + ShowMax; i++) {
                 GameObject SpawnedCard = Instantiate(Card, GridObject.transform.position, Quaternion.identity);
                 byte[] bytes = File.ReadAllBytes(SelectedDeck.Cards[i]._TexDir);
                 var texture = new Texture2D(2, 2);
@@ -232,12 +232,12 @@ public class GalleryView : MonoBehaviour {
         }
     }
     public void DestroyGallery() {
-        for (int i = 0; i < 8; i++) {
+        for (int i = 0; i < ShowMax; i++) {
             Destroy(SpawnedCards[i]);
         }
     }
     public void DestroyMyDeckGallery() {
-        for (int i = 0; i < 8; i++) {
+        for (int i = 0; i < ShowMax; i++) {
             Destroy(SpawnedCardsDeck[i]);
         }
     }
