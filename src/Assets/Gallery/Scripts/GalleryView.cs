@@ -73,8 +73,7 @@ public class GalleryView : MonoBehaviour {
         }
         if (SpawnedCloneCard) {
             if (DeckBuild) {
-                Vector3 MWorldPos = Input.mousePosition;
-                SpawnedCloneCard.transform.position = Vector3.Slerp(SpawnedCloneCard.transform.position, MWorldPos, 10 * Time.deltaTime);
+                SpawnedCloneCard.transform.position = Vector3.Slerp(SpawnedCloneCard.transform.position, Input.mousePosition, 10 * Time.deltaTime);
                 if (Input.GetMouseButtonUp(0)) {
                     if (CardsFieldObject.GetComponent<CardsField>().CardToAdd) {
                         bool HasAlready = false;
@@ -635,8 +634,8 @@ public class GalleryView : MonoBehaviour {
         }
     }
     public void InitializeDeck() {
-        int StDeck = 0;
-        int EDeck = 0;
+        int EndDeck = 0;
+        int StartDeck = 0;
         int MaxDeck = PlayerDecks.Count;
         if (DeckCurrentPage > 1) {
             AddDeckObj.SetActive(false);
@@ -645,23 +644,23 @@ public class GalleryView : MonoBehaviour {
             AddDeckObj.SetActive(true);
         }
         if (DeckCurrentPage == 1) {
-            StDeck = 7;
-            EDeck = 0;
+            EndDeck = 7;
+            StartDeck = 0;
         }
         else {
             if (DeckCurrentPage > DeckFullPages) {
-                EDeck = (DeckCurrentPage - 1) * ShowMax - 1;
-                StDeck = MaxDeck;
+                StartDeck = (DeckCurrentPage - 1) * ShowMax - 1;
+                EndDeck = MaxDeck;
             }
             else {
-                EDeck = DeckCurrentPage * 8 - 9;
-                StDeck = EDeck + 8;
+                StartDeck = DeckCurrentPage * 8 - 9;
+                EndDeck = StartDeck + 8;
             }
         }
         if(MaxDeck < 7) {
-            StDeck = MaxDeck;
+            EndDeck = MaxDeck;
         }
-        for (int i = EDeck; i < StDeck; i++) {
+        for (int i = StartDeck; i < EndDeck; i++) {
             GameObject SpawnedDck = Instantiate(DeckSpawnObj, DecksGrid.transform.position, Quaternion.identity);
             SpawnedDck.GetComponent<Deck>()._Name = PlayerDecks[i].DeckName;
             SpawnedDck.GetComponent<Deck>().MainDeckObj = this;
