@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 // Main Class that handles all the cards
 public class CardData
 {
-    public List<CardInfo> data; // data on all sets in the catalog
+    public List<CardInfo> data; // data on all cards in the catalog
 }
 
 [System.Serializable]

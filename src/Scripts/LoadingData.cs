@@ -124,7 +124,7 @@ public class LoadingData : MonoBehaviour
                         }
                     imgRequest.Dispose();
                     }
-                Percentage = (int)( ( (float)CurrentCardIndex / (float)_cardsData.data.Count ) * 100f );
+                Percentage = (int)( ( (float)CurrentCardIndex / _cardsData.data.Count ) * 100f );
                 LoadingPercentage.text = Percentage.ToString() + "%";
             }
 
